@@ -1,0 +1,15 @@
+using System;
+
+namespace LorbeRio
+{
+    /// <summary>
+    /// Serializable without MarshalByRefObject, so each call across a boundary passes a copy; Obj
+    /// must be serializable too.
+    /// </summary>
+    [System.SerializableAttribute()]
+    public class EchoObject
+    {
+        public object Obj;
+        public int BounceCnt = 1;
+    }
+}

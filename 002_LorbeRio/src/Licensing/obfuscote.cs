@@ -1,0 +1,57 @@
+namespace Licensing
+{
+     /// <summary>
+     /// Internal to this assembly. Values are set explicitly, so reordering members keeps their
+     /// numbers.
+     /// </summary>
+     internal enum CheckState
+     {
+          State0 = 0,
+          State1 = 1,
+          State2 = 2,
+          State3 = 3,
+          State4 = 4,
+          State5 = 5,
+          State6 = 6
+     }
+}
+
+namespace LicenseCodes
+{
+     /// <summary>
+     /// Values run without gaps from 0 to 29, each matching the number in its name.
+     /// </summary>
+     internal enum Code
+     {
+          Code0  = 0,
+          Code1  = 1,
+          Code2 = 2,
+          Code3 = 3,
+          Code4  = 4,
+          Code5  = 5,
+          Code6   = 6,
+          Code7 = 7,
+          Code8 = 8,
+          Code9  = 9,
+          Code10  = 10,
+          Code11 = 11,
+          Code12 = 12,
+          Code13 = 13,
+          Code14 = 14,
+          Code15 = 15,
+          Code16 = 16,
+          Code17 = 17,
+          Code18 = 18,
+          Code19 = 19,
+          Code20 = 20,
+          Code21 = 21,
+          Code22 = 22,
+          Code23 = 23,
+          Code24 = 24,
+          Code25  = 25,
+          Code26 = 26,
+          Code27 = 27,
+          Code28 = 28,
+          Code29 = 29
+     }
+}
