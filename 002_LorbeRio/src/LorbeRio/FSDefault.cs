@@ -4,7 +4,6 @@ using System.Collections;
 using System.Data;
 using System.Data.SqlClient;
 using System.Collections.Generic;
-using CompactFormatter;
 
 
 
