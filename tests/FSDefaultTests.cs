@@ -39,7 +39,8 @@ namespace LorbeRio.Tests
 			ht["k"] = 7;
 			ht[3] = new ArrayList { "n", null };
 			ArrayList value = new ArrayList { true, (byte)200, 'z', 1.5, -42, 42u, -5000000000L, 5000000000UL,
-				123.456m, "text", dt, g, DBNull.Value, null, new int[] { 1, 2 }, new string[] { "a", null }, ht };
+				123.456m, "text", dt, g, DBNull.Value, null, new int[] { 1, 2 }, new string[] { "a", null }, ht,
+				2.5f, new float[] { 0.5f, 2f } };
 
 			ArrayList back = (ArrayList)RoundTrip(new FSDefault(), value);
 
@@ -51,6 +52,8 @@ namespace LorbeRio.Tests
 			Hashtable htBack = (Hashtable)back[16];
 			Assert.Equal(7, htBack["k"]);
 			Assert.Equal(new ArrayList { "n", null }, (ArrayList)htBack[3]);
+			Assert.Equal(2.5f, back[17]);
+			Assert.Equal(new float[] { 0.5f, 2f }, (float[])back[18]);
 		}
 
 		[Fact]
@@ -144,12 +147,15 @@ namespace LorbeRio.Tests
 			echo.Obj = "inner";
 			echo.BounceCnt = 4;
 
-			ArrayList back = (ArrayList)RoundTrip(new FSDefault(new BinarySerializer()), new ArrayList { echo, "after" });
+			ArrayList back = (ArrayList)RoundTrip(new FSDefault(new BinarySerializer()), new ArrayList { echo, "after", new EchoObject[] { echo, null } });
 
 			EchoObject echoBack = (EchoObject)back[0];
 			Assert.Equal("inner", echoBack.Obj);
 			Assert.Equal(4, echoBack.BounceCnt);
 			Assert.Equal("after", back[1]);
+			object[] arrayBack = (object[])back[2];
+			Assert.Equal(4, ((EchoObject)arrayBack[0]).BounceCnt);
+			Assert.Null(arrayBack[1]);
 		}
 
 		[Fact]

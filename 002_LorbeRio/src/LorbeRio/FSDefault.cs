@@ -649,6 +649,7 @@ namespace LorbeRio
                 case "System.Byte": return SType.Byte;
                 case "System.Char": return SType.Char;
                 case "System.Double": return SType.Double;
+                case "System.Single": return SType.Float;
                 case "System.Int32": return SType.Int32;
                 case "System.UInt32": return SType.UInt32;
                 case "System.Int64": return SType.Int64;
@@ -935,7 +936,8 @@ namespace LorbeRio
             Type ElementsTypes = SType_Type(b);
             // Every element takes at least its own tag byte, hence one byte per item.
             int icount = ReadCount(1);
-            Array _Obj = Array.CreateInstance(ElementsTypes, icount);
+            // An element type that has no tag of its own comes back as an object array.
+            Array _Obj = Array.CreateInstance(ElementsTypes ?? typeof(object), icount);
             for (int i = 0; i < icount; i++)
             {
                 object o = Des_Object();
