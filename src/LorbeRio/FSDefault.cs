@@ -424,7 +424,7 @@ namespace LorbeRio
             {
                 Obj.SerializersIndexes = new byte[ReadCount(1)];
                 for (int i = 0; i < Obj.SerializersIndexes.Length; i++)
-                    Obj.SerializersIndexes[i] = (byte)BR.ReadByte();
+                    Obj.SerializersIndexes[i] = BR.ReadByte();
 
             }
 
@@ -441,7 +441,7 @@ namespace LorbeRio
             {
                 Obj.EncryptorsIndexes = new byte[ReadCount(1)];
                 for (int i = 0; i < Obj.EncryptorsIndexes.Length; i++)
-                    Obj.EncryptorsIndexes[i] = (byte)BR.ReadByte();
+                    Obj.EncryptorsIndexes[i] = BR.ReadByte();
             }
 
 
@@ -574,10 +574,10 @@ namespace LorbeRio
         public System.Type[] GetSerializableTypes()
         {
             ArrayList AL = new ArrayList();
-            // Walks tag values upward from 2 until SType_Type returns null. The result therefore
-            // covers only a contiguous run of tags; a gap in the enum, or a tag that maps to null,
-            // ends the list there.
-            int i = 2;
+            // Walks tag values upward from Object until SType_Type returns null. The result
+            // therefore covers only a contiguous run of tags; a gap in the enum, or a tag that maps
+            // to null, ends the list there.
+            int i = (int)SType.Object;
             while (true)
             {
                 Type t = SType_Type((byte)i);
@@ -785,7 +785,7 @@ namespace LorbeRio
 
             // skip over this byte because we already know it
             // it's SType.ArrayList
-            byte b = BR.ReadByte();
+            BR.ReadByte();
 
             // read the count; how many items in the array list
             int iCount = ReadCount(1);
@@ -820,7 +820,7 @@ namespace LorbeRio
             {
                 // A null ArrayList is written as an empty one and reads back as an empty
                 // ArrayList, never null.
-                BW.Write((int)0);
+                BW.Write(0);
                 return;
             }
             for (int i = 0; i < M_AL.Count; i++)
@@ -848,7 +848,7 @@ namespace LorbeRio
             {
                 // A null Hashtable is written as an empty one and reads back as an empty
                 // Hashtable, never null.
-                BW.Write((int)0);
+                BW.Write(0);
                 return;
             }
 
@@ -876,7 +876,7 @@ namespace LorbeRio
 
             // skip over this byte because we already know it
             // it's SType.Hashtable
-            byte b = BR.ReadByte();
+            BR.ReadByte();
 
             // read the count; how many key/value pairs in the hastable
             int iCount = ReadCount(2);
@@ -918,10 +918,7 @@ namespace LorbeRio
 
         private DateTime Des_DateTime()
         {
-            long lint = BR.ReadInt64();
-
-            DateTime DT = new DateTime(lint);
-            return DT;
+            return new DateTime(BR.ReadInt64());
         }
 
         /// <summary>
@@ -1002,7 +999,7 @@ namespace LorbeRio
             else
             {
                 BW.Write((byte)SType.DataTable);
-                BW.Write((int)0);
+                BW.Write(0);
                 return;
             }
             BW.Write(dt.Columns.Count);
@@ -1037,7 +1034,7 @@ namespace LorbeRio
         public object DeSerializeDataTable()
         {
             DataTable dt = new DataTable();
-            byte b = BR.ReadByte();
+            BR.ReadByte();
             // The row count is read raw and bounded against the remaining data only once the
             // columns are known, below. A zero or negative row count reads no cells.
             int RowsCount = BR.ReadInt32();
@@ -1413,7 +1410,7 @@ namespace LorbeRio
                     break;
                 case "System.Guid":
                     BW.Write((byte)SType.Guid);
-                    S_Guid((object)(Guid)Obj);
+                    S_Guid(Obj);
                     break;
                 case "System.DBNull":
                     BW.Write((byte)SType.DBNull);
