@@ -6,7 +6,7 @@ namespace LorbeRio
     /// Serializable without MarshalByRefObject, so each call across a boundary passes a copy; Obj
     /// must be serializable too.
     /// </summary>
-    [System.SerializableAttribute()]
+    [Serializable]
     public class EchoObject
     {
         public object Obj;

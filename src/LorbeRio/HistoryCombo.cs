@@ -42,7 +42,7 @@ namespace LorbeRio
 				// placed first, so an empty Text never stays at the front.
 				for (int i = PersistantObject.Count - 1; i > -1; i --)
 				{
-					try {if ((PersistantObject[i].ToString().Trim() == "")) PersistantObject.RemoveAt(i); } catch{}
+					try {if (PersistantObject[i].ToString().Trim() == "") PersistantObject.RemoveAt(i); } catch{}
 				}
 
 				// Keeps only the first MaxHistoryLength entries; with the default 5, positions 5
